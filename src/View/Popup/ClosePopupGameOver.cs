@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using Velrania.Lib.Model.DataManager;
+using Velrania.Lib.Model.EventManager;
+using Velrania.Lib.Utils;
+
+namespace Velrania.Lib.View.Popup
+{
+	public class ClosePopupGameOver : ClosePopupBase, IEventDispatcher
+	{
+	}
+}
