@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 using Velrania.Lib.Utils;
 
 namespace Velrania.Lib.Interaction

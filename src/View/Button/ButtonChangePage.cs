@@ -3,6 +3,7 @@ using System.Collections;
 
 using Velrania.Lib.Utils;
 using Velrania.Lib.Model.EventManager;
+using Velrania.Lib.SoundAndTransitionManager;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
@@ -108,9 +109,20 @@ namespace Velrania.Lib.View.Button
             return sceneToChangeInt;
         }
 
-        // Use this for initialization
+        /// <summary>
+        /// Listens for the end of a scene change, which the transition manager sends once a level has
+        /// started; reaching its instance creates it when the scene has none.
+        /// </summary>
         protected virtual void Start ()
         {
+            EventManager.Instance.AddEventListener(EventType.TRANSITION_AFTER_SCENE_CHANGE, EndSceneChange);
+            TransitionManager.Instance.enabled = true;
+        }
+
+        public void OnDestroy()
+        {
+            if (Singleton<EventManager>.IsAlive())
+                EventManager.Instance.RemoveEventListener(EventType.TRANSITION_AFTER_SCENE_CHANGE, EndSceneChange);
         }
 
     }

@@ -2,8 +2,6 @@ using UnityEngine;
 
 using Velrania.Lib.Utils;
 using Velrania.Lib.Model.EventManager;
-using Velrania.Lib.Model.DynamicHotspots;
-using Velrania.Lib.View.Dialog;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 

@@ -1,6 +1,5 @@
 using Velrania.Lib.Model.EventManager;
 using Velrania.Lib.Model.FormManager;
-using Velrania.Lib.Model.TimeManager;
 using Velrania.Lib.Utils;
 using UnityEngine;
 using Event = Velrania.Lib.Model.EventManager.Event;

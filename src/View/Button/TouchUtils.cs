@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Velrania.Lib.View.Button
 {
+using Camera = UnityEngine.Camera;
 public class TouchUtils {
 	/// <summary>
 	/// A 2D collider is tested before a 3D one; with neither the result is always false.

@@ -1,4 +1,5 @@
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 using UnityEngine;
 
 namespace Velrania.Lib.View.Hub {

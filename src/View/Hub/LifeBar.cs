@@ -1,6 +1,7 @@
 using UnityEngine;
 using Velrania.Lib.Model.EventManager;
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 using Velrania.Lib.Utils;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 
 namespace Velrania.Lib.View.Hub
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 
 namespace Velrania.Lib.View.Popup
 {

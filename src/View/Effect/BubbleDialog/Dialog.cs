@@ -1,5 +1,4 @@
 using Velrania.Lib.Model.EventManager;
-using Velrania.Lib.Model.TimeManager;
 using Velrania.Lib.Utils;
 using UnityEngine;
 using Debug = System.Diagnostics.Debug;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Velrania.Lib.Model.EventManager;
-using Velrania.Lib.Model.TimeManager;
 using Velrania.Lib.Utils;
 using Event = Velrania.Lib.Model.EventManager.Event;
 namespace Velrania.Lib.View.Effect.BubbleDialog {

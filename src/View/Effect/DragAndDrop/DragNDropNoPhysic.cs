@@ -1,8 +1,8 @@
 using Velrania.Lib.Model.EventManager;
-using Velrania.Lib.Model.TimeManager;
 using Velrania.Lib.Utils;
 using UnityEngine;
 namespace Velrania.Lib.View.Effect.DragAndDrop {
+	using Camera = UnityEngine.Camera;
 	[AddComponentMenu("VELRANIA/Intéractions/Déplacer un objet (drag and drop) sans physique")]
 	public class DragNDropNoPhysic : Velrania.Lib.View.Button.TouchAsMouse {
 		

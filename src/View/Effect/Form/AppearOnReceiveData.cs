@@ -1,7 +1,7 @@
 using Velrania.Lib.Model.DataManager;
+using DefaultModel = Velrania.Lib.Model.DataManager.DefaultModel;
 using Velrania.Lib.Model.EventManager;
 using Velrania.Lib.Model.FormManager;
-using Velrania.Lib.Model.TimeManager;
 using Velrania.Lib.Utils;
 using UnityEngine;
 using Event = Velrania.Lib.Model.EventManager.Event;

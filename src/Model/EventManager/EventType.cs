@@ -1,0 +1,28 @@
+namespace Velrania.Lib.Model.EventManager
+{
+	/// <summary>
+	/// The kinds of events sent through the EventManager.
+	/// </summary>
+	public enum EventType
+	{
+		MESSAGE,
+		CLICKED,
+		LANG_CHANGE,
+		VALUE_CHANGE,
+		TRANSITION_BEFORE_SCENE_CHANGE,
+		TRANSITION_AFTER_SCENE_CHANGE,
+		CLOSE_BUBBLE_CLICKED,
+		NEXT_BUBBLE_CLICKED,
+		PREVIOUS_BUBBLE_CLICKED,
+		BUBBLE_DIALOG_STARTED,
+		BUBBLE_DIALOG_ENDED,
+		HUB_GET_ITEM,
+		HUB_LOSE_LIFE,
+		HUB_GAME_OVER,
+		PARENTALCONTROL_VALIDATE,
+		POPUP_OPENING,
+		POPUP_OPENED,
+		POPUP_CLOSING,
+		POPUP_CLOSED
+	}
+}
