@@ -142,7 +142,7 @@ namespace UnityEngine
 
 		public TextAsset(byte[] bytes) { this.bytes = bytes; }
 
-		public byte[] bytes { get; private set; }
+		public byte[] bytes { get; }
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}

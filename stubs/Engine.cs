@@ -402,7 +402,7 @@ namespace UnityEngine
 			if (c.destroyed) return;
 			c.destroyed = true;
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null)
+			if (!ReferenceEquals(mb, null))
 			{
 				foreach (Coroutine co in Coroutines.Where(x => x.owner == mb)) co.done = true;
 				if (mb.awoken) Call(mb, "OnDestroy");

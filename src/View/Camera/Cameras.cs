@@ -23,7 +23,7 @@ namespace Velrania.Lib.View.Camera {
 			// Half-height that fits the background width: 2048 wide, 100 px per unit, 16:9 screen
 			// gives 2048/(1.78*2*100) ≈ 5.76.
 			float val1 = velraniaProject.widthBackground / ((currentWidth/currentHeight) * 2 * velraniaProject.pixelUnit);
-			float val2 = velraniaProject.heightBackground / (2 * velraniaProject.pixelUnit);
+			float val2 = velraniaProject.heightBackground / (2f * velraniaProject.pixelUnit);
 				// The smaller half-height wins, so both background edges stay on screen.
 				if (val1 < val2) {
 						camera.orthographicSize = val1;
@@ -39,7 +39,7 @@ namespace Velrania.Lib.View.Camera {
 				currentWidth = Screen.width;
 				currentHeight = Screen.height;
 				float val1 = velraniaProject.widthBackground / ((currentWidth/currentHeight) * 2 * velraniaProject.pixelUnit);
-				float val2 = velraniaProject.heightBackground / (2 * velraniaProject.pixelUnit);
+				float val2 = velraniaProject.heightBackground / (2f * velraniaProject.pixelUnit);
 				if (val1 < val2) {
 						camera.orthographicSize = val1;
 				} else {

@@ -66,6 +66,7 @@ namespace Velrania.Lib.View.Hub
             DefaultModel.Book book = DefaultModel.Book.RecoverBook();
             DefaultModel.User user = book.CurrentUser;
             user.Reset();
+            life = user.lives;
             DefaultModel.Book.SaveBook(book);
             DisplayLife();
             return true;

@@ -183,7 +183,7 @@ namespace Velrania.Lib.View.Popup
         protected virtual void SendEvent()
         {
             EventType type = GetEventType();
-            Singleton<EventManager>.Instance.Dispatch(new Event(this, type, Velrania.Lib.Model.EventManager.EventGroup.POPUP_BASE));
+            Singleton<EventManager>.Instance.Dispatch(new Event(this, type, null, Velrania.Lib.Model.EventManager.EventGroup.POPUP_BASE));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Velrania.Lib.View.Popup
         {
             base.SendEvent();
             EventType type = GetEventType();
-            Singleton<EventManager>.Instance.Dispatch(new Event(this, type, Velrania.Lib.Model.EventManager.EventGroup.POPUP_GAMEOVER));
+            Singleton<EventManager>.Instance.Dispatch(new Event(this, type, null, Velrania.Lib.Model.EventManager.EventGroup.POPUP_GAMEOVER));
         }
     }
 }

@@ -107,6 +107,8 @@ namespace Velrania.Lib.View.Effect.BubbleDialog {
 				CheckText ();
 				a2 = 1f;
 			} else {
+				// A fade-in waited for above has turned the colliders back on.
+				ToggleColliders (false);
 				a2 = 0f;
 			}			
 			// A transition from this same bubble fades only its text, using the shorter text
