@@ -311,6 +311,7 @@ namespace UnityEngine
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Func<bool> waitUntil;
+		internal int yieldFrame;
 		internal bool done;
 	}
 
@@ -321,6 +322,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
 		internal static readonly List<Object> PendingDestroy = new List<Object>();
 		internal static bool inFrame;
+		internal static int frameCount;
 
 		internal static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
@@ -433,6 +435,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
+				co.yieldFrame = frameCount;
 				if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
 				if (y is WaitForSeconds)
 				{
@@ -451,7 +454,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in Coroutines.ToArray())
 			{
-				if (co.done || !co.owner.gameObject.activeInHierarchy) continue;
+				if (co.done || co.yieldFrame == frameCount || !co.owner.gameObject.activeInHierarchy) continue;
 				if (co.waitUntil != null && !co.waitUntil()) continue;
 				Step(co);
 			}

@@ -97,6 +97,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = step;
 			Time.time += step;
+			Scene.frameCount++;
 			Scene.inFrame = true;
 			try
 			{
