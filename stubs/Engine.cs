@@ -45,8 +45,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Scene.Destroy(obj, false); }
 
-		public static void Destroy(Object obj, float delay) { Scene.Destroy(obj, false); }
-
 		public static void DestroyImmediate(Object obj) { Scene.Destroy(obj, true); }
 
 		public static void DestroyObject(Object obj) { Scene.Destroy(obj, false); }
@@ -60,8 +58,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Scene.Instantiate(original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
@@ -221,7 +217,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
 		public Vector3 localPosition;
-		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Transform parent
 		{
@@ -234,8 +229,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p) { parent = p; }
-
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
@@ -245,8 +238,6 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>Finds a child by name, or a descendant by a "a/b" path.</summary>
 		public Transform Find(string name)
@@ -287,11 +278,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in Scene.Coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Scene.Coroutines.Where(c => c.owner == this)) c.done = true;
 		}
 	}
 
@@ -480,7 +466,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(source.name) { tag = source.tag };
 			copy.activeSelfFlag = source.activeSelfFlag;
 			copy.transform.localPosition = source.transform.localPosition;
-			copy.transform.localScale = source.transform.localScale;
 			copy.transform.parent = parent;
 			map[source] = copy;
 			map[source.transform] = copy.transform;

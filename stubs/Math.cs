@@ -24,7 +24,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public override string ToString() { return "(" + x + ", " + y + ")"; }
@@ -38,8 +37,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
@@ -69,8 +66,6 @@ namespace UnityEngine
 		public float a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }

@@ -316,7 +316,7 @@ public class DialogTouchTests : EngineTest
 		GameObject pad = Box("pad", 3);
 		pad.AddComponent<TouchAsMouse>();
 		Receiver r = pad.AddComponent<Receiver>();
-		Input.mousePosition = new Vector3(700, 384);
+		Input.mousePosition = new Vector3(700, 384, 0);
 		Host.Press(pad);
 		Host.Drag(pad);
 		Host.Release(pad);
