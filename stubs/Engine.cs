@@ -24,8 +24,6 @@ namespace UnityEngine
 			return instanceId;
 		}
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		/// <summary>Like the engine, a destroyed object compares equal to null.</summary>
 		public static bool operator ==(Object a, Object b)
 		{
@@ -36,8 +34,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-
-		public static implicit operator bool(Object o) { return o != null; }
 
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 
@@ -87,15 +83,13 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, true) { }
-
-		internal GameObject(string name, bool inScene)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform();
 			transform.Attach(this);
 			components.Add(transform);
-			if (inScene) Scene.Objects.Add(this);
+			Scene.Objects.Add(this);
 		}
 
 		public bool activeSelf { get { return activeSelfFlag; } }
@@ -124,10 +118,8 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return transform.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return transform.GetComponent(type); }
 		public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 		public Renderer renderer { get { return transform.renderer; } }
 		public Collider collider { get { return transform.collider; } }
 		public Collider2D collider2D { get { return transform.collider2D; } }
@@ -199,7 +191,7 @@ namespace UnityEngine
 
 		static void Collect<T>(Transform t, List<T> found)
 		{
-			if (!t.gameObject.activeInHierarchy && !t.gameObject.isAsset) return;
+			if (!t.gameObject.activeInHierarchy) return;
 			found.AddRange(t.GetComponents<T>());
 			foreach (Transform child in t) Collect(child, found);
 		}
@@ -208,8 +200,6 @@ namespace UnityEngine
 		{
 			owner.SendMessage(methodName, value, options);
 		}
-
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable

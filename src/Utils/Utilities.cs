@@ -72,7 +72,6 @@ namespace Velrania.Lib.Utils
 		/// </summary>
 		public static void ReActiveAllCollider(List<GameObject> list)
 		{
-			if (list == null) return;
 			foreach (GameObject obj in list)
 			{
 				if (obj == null) continue;

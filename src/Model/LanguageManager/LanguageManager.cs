@@ -22,7 +22,6 @@ namespace Velrania.Lib.Model.LanguageManager
 		/// </summary>
 		public void ParseXmlDocument(XmlDocument doc)
 		{
-			if (doc == null || doc.DocumentElement == null) return;
 			foreach (XmlNode node in doc.DocumentElement.ChildNodes)
 			{
 				XmlElement text = node as XmlElement;
@@ -50,7 +49,7 @@ namespace Velrania.Lib.Model.LanguageManager
 		{
 			Dictionary<string, string> byLang;
 			string text;
-			if (key != null && lang != null && texts.TryGetValue(key, out byLang) && byLang.TryGetValue(lang, out text))
+			if (texts.TryGetValue(key, out byLang) && byLang.TryGetValue(lang, out text))
 				return text;
 			return key;
 		}

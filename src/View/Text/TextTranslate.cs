@@ -18,10 +18,7 @@ namespace Velrania.Lib.View.Text {
 		/// Sets the TextMesh to the text of key; a key without translation is shown as it is.
 		/// </summary>
 		public void UpdateText(string key) {
-			TextMesh textMesh = GetComponent<TextMesh>();
-			if (textMesh == null) return;
-			Velrania.Lib.Model.LanguageManager.LanguageManager lm = GetLanguageManager();
-			textMesh.text = lm != null ? lm.GetText(key, Book.GetCurrentLanguage()) : key;
+			GetComponent<TextMesh>().text = GetLanguageManager().GetText(key, Book.GetCurrentLanguage());
 		}
 
 		private static Velrania.Lib.Model.LanguageManager.LanguageManager GetLanguageManager() {
