@@ -115,8 +115,10 @@ namespace Velrania.Lib.View.Button
         /// </summary>
         protected virtual void Start ()
         {
-            EventManager.Instance.AddEventListener(EventType.TRANSITION_AFTER_SCENE_CHANGE, EndSceneChange);
-            TransitionManager.Instance.enabled = true;
+            if (Application.isPlaying) {
+                EventManager.Instance.AddEventListener(EventType.TRANSITION_AFTER_SCENE_CHANGE, EndSceneChange);
+                TransitionManager.Instance.enabled = true;
+            }
         }
 
         public void OnDestroy()
