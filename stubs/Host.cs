@@ -51,6 +51,7 @@ namespace UnityEngine
 			Resources.folders.Clear();
 			Resources.folders.Add(Path.Combine(AppContext.BaseDirectory, "Resources"));
 			Caching.Cache.Clear();
+			WWW.Loaded.Clear();
 			GooglePlayDownloader.Reset();
 			GA.API.Design.events.Clear();
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the engine's downloads: WWW over http (loopback) and file URLs with progress and error,
 // the versioned download cache (Caching, WWW.LoadFromCacheOrDownload) and AssetBundle, whose main asset
-// is the downloaded file as a TextAsset.
+// is the downloaded file as a TextAsset; a bundle from a url whose earlier bundle is still loaded fails.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,8 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		internal static readonly Dictionary<string, AssetBundle> Loaded = new Dictionary<string, AssetBundle>();
+		readonly string url;
 		readonly Task<byte[]> task;
 		long received;
 		long total = -1;
@@ -19,6 +21,7 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
+			this.url = url;
 			task = Task.Run(() => Fetch(url));
 		}
 
@@ -59,7 +62,12 @@ namespace UnityEngine
 
 		public AssetBundle assetBundle
 		{
-			get { return bundle ?? (bytes == null ? null : bundle = new AssetBundle(new TextAsset(bytes))); }
+			get
+			{
+				AssetBundle other;
+				if (bundle != null || bytes == null || (Loaded.TryGetValue(url, out other) && !other.destroyed)) return bundle;
+				return Loaded[url] = bundle = new AssetBundle(new TextAsset(bytes));
+			}
 		}
 
 		/// <summary>One download per url and version: a finished one is served again from the cache.</summary>

@@ -195,6 +195,9 @@ public class AnimationStateTests : EngineTest
 		Host.RunFrames(10);
 		Assert.Equal(new Vector3(2.2f, 1, 0), moving.transform.position);
 		Assert.Equal(new Vector3(2, 1, 0), hidden.transform.position);
+		// the speed is per second, whatever the frame time
+		Host.RunFrames(5, 0.04f);
+		Assert.Equal(new Vector3(2.4f, 1, 0), moving.transform.position);
 
 		moving.renderer.isVisible = false;
 		Host.RunFrames(5);

@@ -141,9 +141,11 @@ public class BundleObbAchievementTests : EngineTest
 				if (stored == 9) s.Put("version.txt", "Other:3;My_Book:7");
 				s.Put(Bundle(stored), "bundle");
 				if (stored > 0) PlayerPrefs.SetInt("VersionBundleCollection", stored);
-				LoadingScene(s);
+				GameObject loader = LoadingScene(s);
 				Until(() => Loaded() || log.ToString().Contains("BUNDLE version <= 0"));
 				Assert.Equal(stored > 0, Loaded());
+				// with nothing to load the retry shows
+				if (stored == 0) Assert.True(loader.GetComponent<BoxCollider2D>().enabled);
 				Assert.Equal(stored > 0 ? 1 : 0, s.Count(Bundle(stored)));
 				Assert.Equal(0, s.Count(Bundle(7)));
 			}

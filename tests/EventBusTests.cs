@@ -83,5 +83,13 @@ public class EventBusTests : EngineTest
 		EventManager.Instance.Dispatch(new Event(null, EventType.MESSAGE, "c", 1));
 		Assert.Empty(first.received);
 		Assert.Single(late.received);
+
+		// a handler that throws does not leave later changes waiting
+		EventManager.Instance.AddEventListener(EventType.CLICKED, ev => throw new System.InvalidOperationException(), 1);
+		Assert.Throws<System.InvalidOperationException>(() => EventManager.Instance.Dispatch(new Event(null, EventType.CLICKED, "x", 1)));
+		first.RegisterListener();
+		Host.RunFrames(1);
+		EventManager.Instance.Dispatch(new Event(null, EventType.MESSAGE, "d", 1));
+		Assert.Single(first.received);
 	}
 }

@@ -120,6 +120,12 @@ public class HubPopupTests : EngineTest
 		Assert.Equal("1", alice.level);
 		Assert.Equal(SystemLanguage.German, alice.lang);
 		Assert.Equal("Alice", Book.RecoverBook().CurrentUser.name);
+
+		// the form edited and saved again makes another user
+		Set(GameObject.Find("name").GetComponent<ButtonForm>(), "value", "Carol");
+		Tap("name");
+		Tap("save");
+		Assert.Equal(new[] { "Bob", "Alice", "Carol" }, Saved().users.Cast<User>().Select(u => u.name));
 	}
 
 	[Fact]

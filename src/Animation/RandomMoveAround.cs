@@ -49,17 +49,17 @@ namespace Velrania.Lib.Animation {
 			// put.
 			if(!limitToX && !limitToY){
 				newPosition= new Vector3(Random.Range(basePosition.x+radiusSize,basePosition.x-radiusSize),
-										Random.Range(basePosition.y+radiusSize,basePosition.y-radiusSize),0);
+										Random.Range(basePosition.y+radiusSize,basePosition.y-radiusSize),basePosition.z);
 				return newPosition;
 			}
 			if( limitToX && !limitToY){
 				newPosition= new Vector3(Random.Range(basePosition.x+radiusSize,basePosition.x-radiusSize),
-										basePosition.y,0);
+										basePosition.y,basePosition.z);
 				return newPosition;
 			}
 			if(!limitToX && limitToY){
 				newPosition= new Vector3(basePosition.x,
-										Random.Range(basePosition.y+radiusSize,basePosition.y-radiusSize),0);
+										Random.Range(basePosition.y+radiusSize,basePosition.y-radiusSize),basePosition.z);
 				return newPosition;
 			}
 			return newPosition;

@@ -35,9 +35,8 @@ namespace Velrania.Lib.Animation {
 			
 			//left to right
 			if (limitToX) {			
-				// The step is fixed from the first frame's deltaTime, so the speed follows that
-				// frame, not real time.
-				movement = Vector3.right * movementSpeed * Time.deltaTime;
+				// movement is per second; each frame steps it by that frame's deltaTime.
+				movement = Vector3.right * movementSpeed;
 				if (backToZero) {
 					
 					// Returns just off the left edge at x equal to minus the object's width,
@@ -51,7 +50,7 @@ namespace Velrania.Lib.Animation {
 			}
 			//up to bottom
 			if (limitToY) {
-				movement = Vector3.down * movementSpeed * Time.deltaTime;
+				movement = Vector3.down * movementSpeed;
 				
 				if (backToZero) {					
 					startPosition = new Vector3(transform.position.x, -(transform.renderer.bounds.size.y), transform.position.z);
@@ -66,14 +65,14 @@ namespace Velrania.Lib.Animation {
 			
 			//si le background est visible, avancer l'animation
 			if (renderer.isVisible) {
-				transform.position += movement;
+				transform.position += movement * Time.deltaTime;
 				seen = true;
 			}
 			//si la camera ne le vois plus alors remettre au debut uniquement si il a deja été affiché
 			if (seen && !renderer.isVisible) {
 				seen = false;
 				transform.position = startPosition;
-				transform.position += movement;
+				transform.position += movement * Time.deltaTime;
 			}
 		}
 	}

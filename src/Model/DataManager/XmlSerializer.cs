@@ -45,10 +45,11 @@ namespace Velrania.Lib.Model.DataManager
 			} else {
 				dataFile = new FileStream(conf.GetLoadPath(), System.IO.FileMode.Open);
 			 }
-			// If Deserialize throws, the stream is never disposed and the file stays open.
-			object o = this.Deserialize(dataFile);
-			dataFile.Dispose();
-			return o;
+			// The stream is disposed even when Deserialize throws.
+			using (dataFile)
+			{
+				return this.Deserialize(dataFile);
+			}
 		}
 	}
 }

@@ -141,6 +141,8 @@ namespace Velrania.Lib.Model.EventManager
 		public void Dispatch(Event ev)
 		{
 			this.isDispatching++;
+			try
+			{
 			/* Envoi un message à tous les groupes */
 			if(ev.Group <= 0)
 			{
@@ -163,9 +165,12 @@ namespace Velrania.Lib.Model.EventManager
 					this.Invoke (this.handlers[ev], ev);
 				}
 			}
-			// If a handler throws, this line is skipped, the counter stays raised, and all later
-			// changes stay queued.
-			this.isDispatching--;
+			}
+			finally
+			{
+				// Lowered even when a handler throws, so later changes are not queued forever.
+				this.isDispatching--;
+			}
 		}
 		
 		private void LaterAction()

@@ -84,6 +84,8 @@ namespace Velrania.Lib.Model.FormManager
 						// CurrentUser is set only after SaveBook, so that assignment is not part
 						// of the saved file.
 						book.CurrentUser = user;
+						// The form goes on with a copy, so later edits do not change the saved user.
+						user = new User(user.name) { male = user.male };
 					}
 					else
 					{

@@ -86,7 +86,7 @@ namespace Velrania.Lib.View.Button
 			{
 				this.OnDrag(currentTouch.position);
 			} 
-			else if( currentTouch.phase == TouchPhase.Ended )
+			else if( currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled )
 			{
 				this.touchId = -1;
 				this.OnUp(currentTouch.position);

@@ -120,5 +120,10 @@ namespace Velrania.Lib.View.ParentalControl
                 Singleton<EventManager>.Instance.RemoveEventListener(EventType.PARENTALCONTROL_VALIDATE, this.ParentalControlValidate);
             }
         }
+
+        public void OnDestroy()
+        {
+            UnregisterListener();
+        }
     }
 }

@@ -153,7 +153,8 @@ namespace Velrania.Bundle.PageCollection
             if (versionServeur <= PlayerPrefs.GetInt("VersionBundleCollection"))
             {
                 // The larger of the server and stored versions is kept; with no stored key GetInt
-                // returns 0, so with no server answer version becomes 0 and nothing is loaded.
+                // returns 0, so with no server answer version becomes 0, nothing is loaded and the
+                // retry is shown.
                 version = PlayerPrefs.GetInt("VersionBundleCollection");
             }
             else
@@ -228,6 +229,12 @@ namespace Velrania.Bundle.PageCollection
                         // Only the main bundle failure counts as no connection; a failed
                         // translation bundle alone does not stop the scene load.
                         notConnexion = true;
+                        // The translation bundle is unloaded so that a retry can load it again.
+                        if (bundleTranslate != null)
+                        {
+                            bundleTranslate.Unload(true);
+                            bundleTranslate = null;
+                        }
                     }
                     else
                     {
@@ -263,6 +270,7 @@ namespace Velrania.Bundle.PageCollection
             else
             {
                 Debug.Log("BUNDLE version <= 0 ");
+                notConnexion = true;
             }
 
             // On test si aucune connexion a etait etablie

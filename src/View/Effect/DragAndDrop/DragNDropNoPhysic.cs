@@ -11,6 +11,10 @@ namespace Velrania.Lib.View.Effect.DragAndDrop {
 		/// switched.
 		/// </summary>
 		protected bool isRigidBody2DComponentExist;
+		/// <summary>
+		/// The body's kinematic state before the drag, given back on release.
+		/// </summary>
+		protected bool wasKinematic;
 		protected Camera currentCamera;
 		protected Vector3 offset;
 		
@@ -44,6 +48,7 @@ namespace Velrania.Lib.View.Effect.DragAndDrop {
 				if (isRigidBody2DComponentExist) {
 					// The body is made kinematic while dragging so physics does not fight the
 					// direct position changes; it is restored on release.
+					wasKinematic = GetComponent<Rigidbody2D>().isKinematic;
 					ActivateIsKinematicOnRigibody2D(true);
 				}
 			}
@@ -68,7 +73,7 @@ namespace Velrania.Lib.View.Effect.DragAndDrop {
 		protected override void OnUp(Vector3 inputPos) {
 			base.OnUp(inputPos);
 			if (isRigidBody2DComponentExist) {
-				ActivateIsKinematicOnRigibody2D(false);
+				ActivateIsKinematicOnRigibody2D(wasKinematic);
 			}
 		}
 
