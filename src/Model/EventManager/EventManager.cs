@@ -12,9 +12,9 @@ namespace Velrania.Lib.Model.EventManager
 		private Dictionary<EventKey, EventHandler> handlersToRemove;
 		private Dictionary<EventKey, EventHandler> handlersToAdd;
 		/// <summary>
-		/// This is a depth counter, not a flag, so nested Dispatch calls still defer changes.
+		/// How many Dispatch calls are running; nested calls still defer changes.
 		/// </summary>
-		private int isDispatching;
+		private int dispatchDepth;
 		
 		public EventManager () : base()
 		{
@@ -51,7 +51,7 @@ namespace Velrania.Lib.Model.EventManager
 			EventKey key = new EventKey(type, group);
 			// While a dispatch is running, changes are queued, because changing the dictionary
 			// would break the foreach in Dispatch.
-			if(this.isDispatching > 0)
+			if(this.dispatchDepth > 0)
 				this.AddEventListenerLater(key, handler);
 			else
 				this.AddEventListener(key, handler);
@@ -100,7 +100,7 @@ namespace Velrania.Lib.Model.EventManager
 		public void RemoveEventListener(EventType type, EventHandler handler, int group)
 		{
 			EventKey key = new EventKey(type, group);
-			if(this.isDispatching > 0)
+			if(this.dispatchDepth > 0)
 				this.RemoveEventListenerLater(key, handler);
 			else
 				this.RemoveEventListener(key, handler);
@@ -140,7 +140,7 @@ namespace Velrania.Lib.Model.EventManager
 		
 		public void Dispatch(Event ev)
 		{
-			this.isDispatching++;
+			this.dispatchDepth++;
 			try
 			{
 			/* Envoi un message à tous les groupes */
@@ -169,7 +169,7 @@ namespace Velrania.Lib.Model.EventManager
 			finally
 			{
 				// Lowered even when a handler throws, so later changes are not queued forever.
-				this.isDispatching--;
+				this.dispatchDepth--;
 			}
 		}
 		
@@ -177,7 +177,7 @@ namespace Velrania.Lib.Model.EventManager
 		{
 			// Removals go before additions, so a handler removed and added again in one frame
 			// stays registered.
-			if(this.isDispatching > 0) return;
+			if(this.dispatchDepth > 0) return;
 			lock(this.handlersToRemove)
 			{
 				if(this.handlersToRemove.Count > 0)
