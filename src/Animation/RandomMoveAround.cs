@@ -73,8 +73,7 @@ namespace Velrania.Lib.Animation {
 			{
 				// speed is the share of the path done per second, so a leg takes 1/speed seconds
 				// whatever its length.
-				float nb = ratio+Time.deltaTime*speed;
-				ratio = Mathf.Min(1, nb);
+				ratio = Mathf.Min(1, ratio+Time.deltaTime*speed);
 				transform.position = Vector3.Lerp(oldPosition, newPosition, ratio);
 				// Waits for fixed updates but steps by Time.deltaTime, so the real speed depends
 				// on the frame time as well.

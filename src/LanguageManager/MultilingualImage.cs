@@ -63,9 +63,8 @@ namespace Velrania.Lib.LanguageManager {
         /// Changement de langue
         /// </summary>
         private bool ChangeLang(Event ev) {
-			// The payload is a SystemLanguage sent as an int; its enum name is compared with the
-			// strings below.
-			currentLanguage = ((SystemLanguage)((int)ev.Data)).ToString();
+			// The payload is a SystemLanguage; its enum name is compared with the strings below.
+			currentLanguage = ((SystemLanguage)ev.Data).ToString();
 			this.UpdateSprite();
             return true;
         }

@@ -55,9 +55,7 @@ namespace Velrania.Lib.Model.DataManager
             DataManager.Instance.CreateConfiguration("VelraniaProject", conf);
                         
             // The cast fails if the loaded data is not a VelraniaProject.
-            VelraniaProject VelraniaData = (VelraniaProject)DataManager.Instance.GetOrLoadData("VelraniaProject");
-
-            return VelraniaData;
+            return (VelraniaProject)DataManager.Instance.GetOrLoadData("VelraniaProject");
         }
     }
     
@@ -281,9 +279,9 @@ namespace Velrania.Lib.Model.DataManager
 
         public void Save(String configurationName)
         {
-            object serializer = new object();
-            object data = new object();
-            Configuration config = new Configuration();
+            object serializer;
+            object data;
+            Configuration config;
 
             // All three must exist: a configuration, its serializer and persisted data; otherwise
             // a UnityException is thrown.
@@ -299,11 +297,10 @@ namespace Velrania.Lib.Model.DataManager
 
         public object Load(String configurationName)
         {
-            object serializer = new object();
-            Configuration config = new Configuration();
+            object serializer;
+            Configuration config;
             object data;
 
-            // The initial values are overwritten by TryGetValue and only show the out pattern.
             if (serializers.TryGetValue(configurationName, out serializer) && configurations.TryGetValue(configurationName, out config))
             {
                 try

@@ -57,11 +57,10 @@ namespace Velrania.Lib.Model.DataManager
         /// <returns><c>true</c>, if kindle was ised, <c>false</c> otherwise.</returns>
         public bool isKindle()
         {
-            bool result = false;
             // An empty array never matches, so no device is treated as a Kindle.
             if (expressionRegularForKindleModel.Length == 0)
             {
-                return result;
+                return false;
             }
 
             foreach(string s in expressionRegularForKindleModel)
@@ -73,7 +72,7 @@ namespace Velrania.Lib.Model.DataManager
                     return true;
                 }
             }
-            return result;
+            return false;
         }
 
         /// <summary>

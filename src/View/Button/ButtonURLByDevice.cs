@@ -20,15 +20,14 @@ namespace Velrania.Lib.View.Button
 		/// True if the device model matches any of the patterns. An empty list means not Kindle.
 		/// </summary>
 		public virtual bool isKindle(){
-            bool retour = false;
-            if(expressionRegularForKindleModel.Length == 0)  return retour;
+            if(expressionRegularForKindleModel.Length == 0)  return false;
 	               foreach (string expr in expressionRegularForKindleModel){
 			         if (Regex.IsMatch(SystemInfo.deviceModel, expr, RegexOptions.IgnoreCase))
                     {
 	                      return true;
 			            }
 	                }
-	             return retour;
+	             return false;
 	   }
 		
 	     public virtual void OnMouseUpAsButton () {

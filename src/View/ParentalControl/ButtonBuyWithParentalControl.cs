@@ -27,16 +27,15 @@ namespace Velrania.Lib.View.ParentalControl
         public void Start()
         {
             // The popup prefab is loaded once here and instantiated on each click.
-            controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject)) as GameObject;
+            controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject));
         }
 
         public bool isKindle()
         {
-            bool result = false;
             // With no patterns set, no Android device is treated as a Kindle.
             if (expressionRegularForKindleModel.Length == 0)
             {
-                return result;
+                return false;
             }
             foreach (string pattern in expressionRegularForKindleModel)
             {
@@ -46,7 +45,7 @@ namespace Velrania.Lib.View.ParentalControl
                     return true;
                 }
             }
-            return result;
+            return false;
         }
 
         public void OnMouseUpAsButton()
@@ -57,7 +56,7 @@ namespace Velrania.Lib.View.ParentalControl
             // Colliders are disabled so nothing behind the popup can be tapped; the popup
             // re-enables them when it closes.
             List<GameObject> listColDesactivate = Utilities.DesactiveAllCollider(true,true);
-            GameObject controle = (GameObject)Instantiate(controleParentale) as GameObject;
+            GameObject controle = (GameObject)Instantiate(controleParentale);
             controle.GetComponentInChildren<ParentalControl>().ListColDesactivate = listColDesactivate;
         }
 

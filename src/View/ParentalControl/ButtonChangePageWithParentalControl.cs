@@ -16,7 +16,7 @@ namespace Velrania.Lib.View.ParentalControl
 
 		protected override void Start()
 		{
-			controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject)) as GameObject;
+			controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject));
 			base.Start();
 		}
 
@@ -25,7 +25,7 @@ namespace Velrania.Lib.View.ParentalControl
 			// The listener is registered before the popup exists so its answer is not missed.
 			RegisterListenerCtrl();
 			List<GameObject> listColDesactivate = Utilities.DesactiveAllCollider(true,true);
-			GameObject controle = (GameObject)Instantiate(controleParentale) as GameObject;
+			GameObject controle = (GameObject)Instantiate(controleParentale);
 			controle.GetComponentInChildren<ParentalControl>().ListColDesactivate = listColDesactivate;
 		}
 

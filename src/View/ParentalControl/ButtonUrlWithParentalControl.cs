@@ -16,7 +16,7 @@ namespace Velrania.Lib.View.ParentalControl
 		
 		public void Start()
 		{
-			controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject)) as GameObject;
+			controleParentale = (GameObject)Resources.Load(Config.PREFAB_CONTROLE_PARENTAL, typeof(GameObject));
 		}
 		
 		public override void OnMouseUpAsButton()
@@ -25,7 +25,7 @@ namespace Velrania.Lib.View.ParentalControl
 			// The listener is registered before the popup exists so its answer is not missed.
 			RegisterListener();
 			List<GameObject> listColDesactivate = Utilities.DesactiveAllCollider(true,true);
-			GameObject controle = (GameObject)Instantiate(controleParentale) as GameObject;
+			GameObject controle = (GameObject)Instantiate(controleParentale);
 			controle.GetComponentInChildren<ParentalControl>().ListColDesactivate = listColDesactivate;
 		}
 		

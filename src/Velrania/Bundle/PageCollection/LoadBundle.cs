@@ -140,7 +140,7 @@ namespace Velrania.Bundle.PageCollection
                             string[] product = expressionVersion.Split(':');
                             // int.Parse throws if that field is not an integer, which ends the
                             // coroutine.
-                            versionServeur = int.Parse(product.GetValue(product.Length - 1).ToString());
+                            versionServeur = int.Parse(product[product.Length - 1]);
                             break;
                         }
                     }
@@ -185,21 +185,21 @@ namespace Velrania.Bundle.PageCollection
                 Debug.Log("BUNDLE urlTranslate : " + urlTranslate);
 
                 // On télécharge d'abord le Bundle Translate pour charger en AssetBundle
-                using (WWW wwwTRanslate = WWW.LoadFromCacheOrDownload(urlTranslate, version))
+                using (WWW wwwTranslate = WWW.LoadFromCacheOrDownload(urlTranslate, version))
                 {
                     // Wait for download to complete
-                    yield return wwwTRanslate;
+                    yield return wwwTranslate;
 
                     // handles errors
-                    if (wwwTRanslate.error != null)
+                    if (wwwTranslate.error != null)
                     {
-                        Debug.Log("WWW download had an error:" + wwwTRanslate.error);
+                        Debug.Log("WWW download had an error:" + wwwTranslate.error);
                     }
                     else
                     {
                         // The translation bundle's main asset must be a TextAsset holding the
                         // translation XML.
-                        bundleTranslate = wwwTRanslate.assetBundle;
+                        bundleTranslate = wwwTranslate.assetBundle;
                         textTranslate = bundleTranslate.mainAsset as TextAsset;
                         TranslationSerializerXml serialize = new TranslationSerializerXml();
                         LanguageManager languageManager = serialize.Load(textTranslate) as LanguageManager;
@@ -209,7 +209,7 @@ namespace Velrania.Bundle.PageCollection
                         // The result is stored under "TranslateCollection" so the loaded scene can
                         // read it through DataManager.
                         DataManager.Instance.CreateConfiguration("TranslateCollection", conf);
-                        DataManager.Instance.Persist("TranslateCollection", languageManager as object);
+                        DataManager.Instance.Persist("TranslateCollection", languageManager);
                     }
                 }
                 // Attention : Si on change le fichier il n'y a pas de changement dans le cache car la version reste la mÃªme

@@ -43,10 +43,8 @@ namespace Velrania.Lib.View.Effect.BubbleDialog {
         }
 
         private void Start() {
-            int i = 0;
-
-            // idxStart must be a valid index in texts, otherwise GetValue throws.
-            Text lastTextToNavigate = texts.GetValue(idxStart) as Text;
+            // idxStart must be a valid index in texts, otherwise this throws.
+            Text lastTextToNavigate = texts[idxStart];
             currentText = idxStart;
 
             // Init must run on every Text before BubbleTransition is used, because the transition
@@ -57,7 +55,6 @@ namespace Velrania.Lib.View.Effect.BubbleDialog {
                     dialogue.BubbleTransition.UpdateText(dialogue.Label);
                     dialogue.BubbleTransition.Hide();
                 }
-                ++i;
             }
 
             // Gestion du point de départ de la navigation
