@@ -77,7 +77,7 @@ namespace Velrania.Lib.Model.FormManager
 						user.lang = book.CurrentLanguage;
 						// New users start with 3 lives at level "1" in the book's current
 						// language.
-						user.lives = 3;
+						user.lives = User.MAX_LIVES;
 						user.level = "1";
 						book.AddUser(user);
 						Book.SaveBook(book);

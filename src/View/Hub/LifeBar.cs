@@ -11,7 +11,7 @@ namespace Velrania.Lib.View.Hub
     [AddComponentMenu("VELRANIA/Hub/Barre de vie")]
     public class LifeBar : MonoBehaviour, IEventListener
     {
-        private int life = 3;
+        private int life = DefaultModel.User.MAX_LIVES;
         private string prefix = "life";
 
         private void Awake()
@@ -76,7 +76,7 @@ namespace Velrania.Lib.View.Hub
         {
             // Only three slots are checked; a lives value above 3 shows all three, and a missing
             // child is skipped.
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= DefaultModel.User.MAX_LIVES; i++)
             {
                 Transform lifeDisplay = transform.Find(prefix + i.ToString());
                 if (lifeDisplay != null)

@@ -26,7 +26,7 @@ namespace Velrania.Lib.View.Effect.BubbleDialog {
         /// <summary>
         /// Group de l'event
         /// </summary>
-        public int eventGroup = 100;
+        public int eventGroup = (int)EventGroup.DIALOG_1;
 
         /// <summary>
         /// Group that EnableOrDisableCollider listens on; both must use the same value, 103.
