@@ -17,7 +17,7 @@ using Xunit;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J3, J19-J24, J28: actions on events, animation triggers, moves, fades, sounds, images.</summary>
+/// <summary>Actions on events, animation triggers, moves, fades, sounds, images.</summary>
 public class AnimationStateTests : EngineTest
 {
 	class Acts : ActionOnEvent

@@ -8,7 +8,7 @@ using Velrania.Lib.View.Button;
 using Xunit;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J6 saved book and users, J7 language.</summary>
+/// <summary>The saved book and users, the language.</summary>
 public class BookLanguageTests : EngineTest
 {
 	static Book Saved() { return (Book)DataManager.Instance.Load("VelraniaBook"); }

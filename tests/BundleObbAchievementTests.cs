@@ -13,7 +13,7 @@ using Velrania.Lib.Model.DataManager;
 using Velrania.Lib.Model.LanguageManager;
 using Xunit;
 
-/// <summary>J25 achievements, J26 the collection bundle, J27 the expansion file check.</summary>
+/// <summary>Achievements, the collection bundle, the expansion file check.</summary>
 public class BundleObbAchievementTests : EngineTest
 {
 	/// <summary>A game's bundle server on loopback: serves its files, 404 otherwise, and counts the requests.</summary>
@@ -96,7 +96,7 @@ public class BundleObbAchievementTests : EngineTest
 	bool Loaded() { return Application.loadedLevelName == "collectionsBundle"; }
 
 	[Fact]
-	public void J26_TheCollectionBundleOfTheServersVersionLoadsWithItsTranslationAndCamera()
+	public void TheCollectionBundleOfTheServersVersionLoadsWithItsTranslationAndCamera()
 	{
 		using (Server s = new Server())
 		{
@@ -266,7 +266,7 @@ public class BundleObbAchievementTests : EngineTest
 	}
 
 	[Fact]
-	public void J27_WithTheExpansionFilePresentTheNextLevelLoadsAfterTheMinimumDelay()
+	public void WithTheExpansionFilePresentTheNextLevelLoadsAfterTheMinimumDelay()
 	{
 		Application.platform = RuntimePlatform.Android;
 		PutObb("com.example.book", 1);
@@ -352,7 +352,7 @@ public class BundleObbAchievementTests : EngineTest
 	}
 
 	[Fact]
-	public void J25_AFirstAchievementIsSentOnceAndCountedAndEventsNameTheirObject()
+	public void AFirstAchievementIsSentOnceAndCountedAndEventsNameTheirObject()
 	{
 		Manager(3, true);
 		GameObject obj = Make("obj", Make("child", Make("root")));

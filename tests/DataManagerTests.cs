@@ -10,7 +10,7 @@ using Xunit;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J4 data manager, J2 event test components, J5 settings and camera.</summary>
+/// <summary>The data manager, the event test components, the settings and the camera.</summary>
 public class DataManagerTests : EngineTest
 {
 	static DataManager DM { get { return DataManager.Instance; } }

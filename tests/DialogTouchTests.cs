@@ -10,7 +10,7 @@ using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 using BubbleText = Velrania.Lib.View.Effect.BubbleDialog.Text;
 
-/// <summary>J11: the bubble dialog; J12: swipes; J13: touches as clicks and as the mouse, drag and drop.</summary>
+/// <summary>The bubble dialog; swipes; touches as clicks and as the mouse, drag and drop.</summary>
 public class DialogTouchTests : EngineTest
 {
 	class Receiver : MonoBehaviour
@@ -70,7 +70,7 @@ public class DialogTouchTests : EngineTest
 		return go.AddComponent<Receiver>();
 	}
 
-	// ---- J11
+	// ---- the bubble dialog
 
 	static GameObject Bubble(int i)
 	{
@@ -126,7 +126,7 @@ public class DialogTouchTests : EngineTest
 	}
 
 	[Fact]
-	public void J11_ButtonsSwipesAndCloseStepThroughTheBubblesAndTheDialogLocksACollider()
+	public void ButtonsSwipesAndCloseStepThroughTheBubblesAndTheDialogLocksACollider()
 	{
 		GameObject[] b = Bubbles();
 		GameObject next = NavButton(PageNextOrPrevious.NEXT), prev = NavButton(PageNextOrPrevious.PREVIOUS);
@@ -238,10 +238,10 @@ public class DialogTouchTests : EngineTest
 		Assert.False(b1.GetComponent<Collider2D>().enabled);
 	}
 
-	// ---- J12
+	// ---- swipes
 
 	[Fact]
-	public void J12_AFastLeftSwipeFromTheObjectSendsOnSwipeAndDispatchesClicked()
+	public void AFastLeftSwipeFromTheObjectSendsOnSwipeAndDispatchesClicked()
 	{
 		GameObject go = Box("swipe", 0);
 		Receiver r = Swiper(go);
@@ -274,10 +274,10 @@ public class DialogTouchTests : EngineTest
 		Assert.Empty(clicked);
 	}
 
-	// ---- J13
+	// ---- touches and drag and drop
 
 	[Fact]
-	public void J13_AFingerTapsAButtonAndDragsAnObjectKeepingTheGrabOffset()
+	public void AFingerTapsAButtonAndDragsAnObjectKeepingTheGrabOffset()
 	{
 		GameObject button = Box("button", 0);
 		button.AddComponent<TouchAsClick>();

@@ -5,7 +5,7 @@ using Xunit;
 using Event = Velrania.Lib.Model.EventManager.Event;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J1: the event bus.</summary>
+/// <summary>The event bus.</summary>
 public class EventBusTests : EngineTest
 {
 	class Listener : MonoBehaviour, IEventListener

@@ -13,7 +13,7 @@ using Velrania.Lib.View.Popup;
 using Xunit;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J8 (user form), J14 (inventory), J15 (life bar), J16 (popups).</summary>
+/// <summary>The user form, the inventory, the life bar, the popups.</summary>
 public class HubPopupTests : EngineTest
 {
 	static string BookFile { get { return Path.Combine(Application.persistentDataPath, "book.data.xml"); } }
@@ -92,7 +92,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J8_FormButtonsCreateSaveAndSelectTheUser()
+	public void FormButtonsCreateSaveAndSelectTheUser()
 	{
 		AddUser("Bob", 1);
 		Book.RecoverBook().CurrentLanguage = SystemLanguage.German;
@@ -129,7 +129,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J8_ASecondUserOfTheSameNameIsRefused()
+	public void ASecondUserOfTheSameNameIsRefused()
 	{
 		AddUser("Alice", 1, "key");
 		string file = File.ReadAllText(BookFile);
@@ -163,7 +163,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J14_InventoryShowsSavedItemsWinsItemsAndEmptiesOnGameOver()
+	public void InventoryShowsSavedItemsWinsItemsAndEmptiesOnGameOver()
 	{
 		AddUser("Bob", 3, "lamp");
 		AddUser("Alice", 1, "key");
@@ -187,7 +187,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J14_InventoryStateShowsEachSlotAndDropsTheDefaultUser()
+	public void InventoryStateShowsEachSlotAndDropsTheDefaultUser()
 	{
 		Assert.Equal("DefaultUser", Book.RecoverBook().CurrentUser.name);
 		AddUser("Alice", 2, "key", "map");
@@ -210,7 +210,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J15_LifeBarLosesALifePerTapAndGameOverGivesThreeAgain()
+	public void LifeBarLosesALifePerTapAndGameOverGivesThreeAgain()
 	{
 		AddUser("Alice", 2);
 		BuildHub();
@@ -282,7 +282,7 @@ public class HubPopupTests : EngineTest
 	static readonly EventType[] Cycle = { EventType.POPUP_OPENING, EventType.POPUP_OPENED, EventType.POPUP_CLOSING, EventType.POPUP_CLOSED };
 
 	[Fact]
-	public void J16_APopupOpensAndClosesThroughItsAnimation()
+	public void APopupOpensAndClosesThroughItsAnimation()
 	{
 		List<EventType> popupEvents = Listen(EventGroup.POPUP_BASE), gameOverEvents = Listen(EventGroup.POPUP_GAMEOVER);
 		PopupWin win = Popup<PopupWin, ClosePopupWin>("win");
@@ -317,7 +317,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J16_LoseOpensWhileLivesRemainAndGameOverAtZero()
+	public void LoseOpensWhileLivesRemainAndGameOverAtZero()
 	{
 		User alice = AddUser("Alice", 1);
 		List<EventType> popupEvents = Listen(EventGroup.POPUP_BASE), gameOverEvents = Listen(EventGroup.POPUP_GAMEOVER);
@@ -351,7 +351,7 @@ public class HubPopupTests : EngineTest
 	}
 
 	[Fact]
-	public void J16_OnlyOnePopupAtATime()
+	public void OnlyOnePopupAtATime()
 	{
 		PopupWin win = Popup<PopupWin, ClosePopupWin>("win");
 		PopupLose lose = Popup<PopupLose, ClosePopupLoseLife>("lose");

@@ -6,7 +6,7 @@ using Velrania.Lib.View.Hub;
 using Xunit;
 using XmlBookReader = System.Xml.Serialization.XmlSerializer;
 
-/// <summary>J9 and J10: page buttons, the scene change, the saved level of the current user.</summary>
+/// <summary>Page buttons, the scene change, the saved level of the current user.</summary>
 public class PageChangeTests : EngineTest
 {
 	public PageChangeTests()

@@ -8,7 +8,7 @@ using Velrania.Lib.View.ParentalControl;
 using Xunit;
 using EventType = Velrania.Lib.Model.EventManager.EventType;
 
-/// <summary>J17: the parental gate and its buttons. J18: the link buttons.</summary>
+/// <summary>The parental gate and its buttons; the link buttons.</summary>
 public class ParentalUrlTests : EngineTest
 {
 	readonly List<string> answers = new List<string>();
