@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 
 
-using UnityEngine;
-
 
 namespace Velrania.Lib.Model.DataManager
 {
